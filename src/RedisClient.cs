@@ -1,0 +1,5 @@
+namespace VelraTro.Redis;
+
+public class RedisClient
+{
+}
