@@ -39,13 +39,10 @@ public class HelperTests
     public void GetClient_CachesTheFirstClientResolved()
     {
         var first = new RedisClient();
-        InterceptorContext With(RedisClient client) => new InterceptorContext
-        {
-            ServiceProvider = (client == null ? new ServiceCollection() : new ServiceCollection().AddSingleton(client)).BuildServiceProvider()
-        };
+        InterceptorContext With(IServiceCollection services) => new InterceptorContext { ServiceProvider = services.BuildServiceProvider() };
 
-        Assert.Null(With(null).GetClient());
-        Assert.Same(first, With(first).GetClient());
-        Assert.Same(first, With(new RedisClient()).GetClient());
+        Assert.Null(With(new ServiceCollection()).GetClient());
+        Assert.Same(first, With(new ServiceCollection().AddSingleton(first)).GetClient());
+        Assert.Same(first, With(new ServiceCollection().AddSingleton(new RedisClient())).GetClient());
     }
 }
