@@ -65,9 +65,10 @@ internal static class Helper
             return "<Null>";
         }
 
-        // Property separators become "=" and every ":" and "*" is then dropped, so argument text
-        // cannot add key separators or scan wildcards. For example {"Id":5} becomes {"Id"=5}.
-        var json = JsonConvert.SerializeObject(arg).Replace("\":", "\"=");
-        return Regex.Replace(json, "[:*]", string.Empty);
+        // Property separators become "=" and every other "%", "=", ":" and "*" is percent-encoded, so argument
+        // text cannot add key separators or scan wildcards and different arguments keep different keys.
+        // For example {"Id":5} becomes {"Id"=5}.
+        var json = Regex.Replace(JsonConvert.SerializeObject(arg), "[%=*]", m => $"%{(int)m.Value[0]:X2}").Replace("\":", "\"=");
+        return json.Replace(":", "%3A");
     }
 }

@@ -29,9 +29,9 @@ public class HelperTests
     [Fact]
     public void GenerateCacheKey_ListsArgumentsWithoutSeparatorsOrWildcards()
     {
-        var arguments = new List<object> { 5, null, "a:b*", new { Id = 5 } };
+        var arguments = new List<object> { 5, null, "a:b*", "a\"=b", new { Id = 5 } };
 
-        Assert.Equal("(5,<Null>,\"ab\",{\"Id\"=5})", new InterceptorContext { Parameters = arguments }.GenerateCacheKey());
+        Assert.Equal("(5,<Null>,\"a%3Ab%2A\",\"a\\\"%3Db\",{\"Id\"=5})", new InterceptorContext { Parameters = arguments }.GenerateCacheKey());
         Assert.Equal("()", new InterceptorContext { Parameters = new List<object>() }.GenerateCacheKey());
     }
 
