@@ -36,7 +36,7 @@ internal static class Helper
     {
         var stringBuilder = new StringBuilder();
 
-        stringBuilder.Append($"(");
+        stringBuilder.Append("(");
 
         if (parameters != null && parameters.Count > 0)
         {
@@ -44,7 +44,7 @@ internal static class Helper
             stringBuilder.Append(string.Join(",", parameters.Select(x => x?.ToString() ?? "<Null>")));
         }
 
-        stringBuilder.Append($")");
+        stringBuilder.Append(")");
 
         return stringBuilder.ToString();
     }
