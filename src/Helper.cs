@@ -68,7 +68,7 @@ internal static class Helper
         // Property separators become "=" and every other "%", "=", ":" and "*" is percent-encoded, so argument
         // text cannot add key separators or scan wildcards and different arguments keep different keys.
         // For example {"Id":5} becomes {"Id"=5}.
-        var json = Regex.Replace(JsonConvert.SerializeObject(arg), "[%=*]", m => $"%{(int)m.Value[0]:X2}").Replace("\":", "\"=");
-        return json.Replace(":", "%3A");
+        var json = JsonConvert.SerializeObject(arg);
+        return Regex.Replace(json, "\":|[%=:*]", m => m.Value == "\":" ? "\"=" : $"%{(int)m.Value[0]:X2}");
     }
 }
